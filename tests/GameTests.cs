@@ -37,5 +37,67 @@ namespace MelmeVex.Tests {
             Assert.Equal(new[] { typeof(TitlePage), typeof(AdvertisingSuppliment) }, Game.Screen);
             Assert.IsType<ValbetoCard>(((AdvertisingSuppliment)view.RootCanvas.Children[1]).Card);
         }
+
+        [Fact]
+        public void InGameAdGivesWayToTheTitlePageWhenItsStoryboardEndsOrItsMenuButtonIsClicked() {
+            Game.Start(enableHtmlAccess: false);
+            Plugin.Wait(3900);
+            Assert.Contains(typeof(AdvertisingSuppliment), Game.Screen);
+            Plugin.Wait(1000);
+            Assert.Equal(new[] { typeof(TitlePage) }, Game.Screen);
+
+            Game.Start(enableHtmlAccess: false);
+            Assert.True(Plugin.Click("ButtonMenu"));
+            Plugin.Wait(500);
+            Assert.Equal(new[] { typeof(TitlePage) }, Game.Screen);
+        }
+
+        [Theory]
+        [InlineData("ButtonEasy", 17, 17, 660, 510)]
+        [InlineData("ButtonModerate", 22, 17, 660, 510)]
+        [InlineData("ButtonChallenging", 35, 30, 1050, 900)]
+        [InlineData("ButtonInsane", 45, 40, 1350, 1200)]
+        public void DifficultyButtonsOpenAMazeOfTheirSize(string button, int columns, int rows, double width, double height) {
+            Game.Start();
+            Plugin.Click(button);
+            Plugin.Wait(500);
+
+            var page = Game.Maze;
+            var walls = Game.Walls(page);
+            Assert.Equal((width, height), (page.Width, page.Height));
+            Assert.Equal(columns, (walls.Max(Canvas.GetLeft) - 14) / 30 + 1);
+            Assert.Equal(rows, (walls.Max(Canvas.GetTop) - 14) / 30 + 1);
+        }
+
+        [Fact]
+        public void InstructionsOpenFromTheTitlePageAndTheirMenuButtonReturns() {
+            Game.Start();
+            Plugin.Click("ButtonInstructions");
+            Plugin.Wait(500);
+            Assert.Equal(new[] { typeof(Instructions) }, Game.Screen);
+
+            Plugin.Click("ButtonMenu");
+            Plugin.Wait(500);
+            Assert.Equal(new[] { typeof(TitlePage) }, Game.Screen);
+        }
+
+        [Fact]
+        public void NavigateFadesTheNewPageInThenDisablesAndRemovesTheOldOnes() {
+            var view = Game.Start(enableHtmlAccess: false);
+            var title = (TitlePage)view.RootCanvas.Children[0];
+            var ad = (AdvertisingSuppliment)view.RootCanvas.Children[1];
+            Plugin.Click("ButtonMenu");
+
+            var newest = (TitlePage)view.RootCanvas.Children[2];
+            Assert.True(view.InTransition);
+            Assert.Same(view.TranGradientBrush, newest.OpacityMask);
+            Plugin.Wait(500);
+
+            Assert.False(view.InTransition);
+            Assert.Equal(new UIElement[] { newest }, view.RootCanvas.Children);
+            Assert.Null(newest.OpacityMask);
+            Assert.False(title.IsEnabled || ad.IsEnabled);
+            Assert.True(newest.IsEnabled);
+        }
     }
 }
