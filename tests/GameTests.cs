@@ -99,5 +99,47 @@ namespace MelmeVex.Tests {
             Assert.False(title.IsEnabled || ad.IsEnabled);
             Assert.True(newest.IsEnabled);
         }
+
+        [Fact]
+        public void AdBannerGoesBesideThePluginAndNoInGameAdShows() {
+            Game.Start();
+
+            string host = HtmlPage.Plugin.Parent.ToString();
+            Assert.Matches("^<div[^>]*><div id=\"RBMAd\"><!--Ad--><div.*</div><object id=\"silverlightControl\"", host);
+            Assert.Equal(new[] { typeof(TitlePage) }, Game.Screen);
+        }
+
+        [Fact]
+        public void InGameAdShowsWhenABannerIsAlreadyOnThePageOrThePluginHasNoId() {
+            Game.Start();
+            Plugin.Start(new App());
+            Assert.Equal(new[] { typeof(TitlePage), typeof(AdvertisingSuppliment) }, Game.Screen);
+            Assert.Single(HtmlPage.Plugin.Parent.ToString().Split("RBMAd").Skip(1));
+
+            Plugin.LoadPage(true);
+            HtmlPage.Plugin.Id = null;
+            Plugin.Start(new App());
+            Assert.Equal(new[] { typeof(TitlePage), typeof(AdvertisingSuppliment) }, Game.Screen);
+            Assert.Null(HtmlPage.Document.GetElementById("RBMAd"));
+        }
+
+        [Fact]
+        public void HandlersExceptionIsReportedToThePageAndTheGameGoesOn() {
+            var console = new StringWriter();
+            var error = Console.Error;
+            Console.SetError(console);
+            try {
+                Game.Start();
+                Plugin.KeyDown((Key)300);
+                Assert.StartsWith("console: throw new Error(\"Unhandled Error in Silverlight 2 Application Index was outside", console.ToString());
+
+                Game.Start(enableHtmlAccess: false);
+                console.GetStringBuilder().Clear();
+                Plugin.KeyUp((Key)300);
+                Assert.Equal("", console.ToString());
+            } finally {
+                Console.SetError(error);
+            }
+        }
     }
 }
