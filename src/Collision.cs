@@ -61,7 +61,8 @@ Canvas.GetTop(safeZone),
  safeZone.Width,
 safeZone.Height);
 
-            return false;
+            rect1.Intersect(rect2);
+            return rect1 != Rect.Empty;
 
         }
 

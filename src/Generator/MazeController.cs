@@ -79,9 +79,8 @@ namespace MelmeVex.Generator
             returnMaze.Height++;
             returnMaze.Width++;
             
-            // This corner cell is given Width and Height after they were increased, so its stored
-            // position is one past its real place in the grid.
-            targetRow.Add(new Cell(returnMaze.Width, returnMaze.Height) 
+            // The corner cell closes the new last row, at the last column and row of the grown maze.
+            targetRow.Add(new Cell(returnMaze.Width - 1, returnMaze.Height - 1) 
             { 
                 wallBottom = false, 
                 wallLeft = false, 
