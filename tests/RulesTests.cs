@@ -90,6 +90,7 @@ namespace MelmeVex.Tests {
         [Fact]
         public void KeyStateHoldsAKeyWhileDownAndReportsItsPressOnceAfterRelease() {
             Game.Start();
+            KeyState.GetKeyPressed(Key.Down); // clears a press that an earlier game left
             Plugin.KeyDown(Key.Down);
             Assert.True(KeyState.GetKeyHeld(Key.Down));
             Assert.False(KeyState.GetKeyPressed(Key.Down));
