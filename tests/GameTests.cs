@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -25,6 +26,14 @@ namespace MelmeVex.Tests {
         public static MazePage Maze => ViewControl.CurrentView.RootCanvas.Children.OfType<MazePage>().Single();
 
         public static Rectangle[] Walls(MazePage page) => page.mainGrid.Children.OfType<Rectangle>().Where(r => r != page.target).ToArray();
+
+        /// <summary>The cells inside the border that a passage joins to the cell at (x, y).</summary>
+        public static IEnumerable<(int x, int y)> Passages(Generator.Maze maze, int x, int y) {
+            if (x > 0 && !maze.grid[y][x].wallLeft) yield return (x - 1, y);
+            if (x < maze.Width - 2 && !maze.grid[y][x + 1].wallLeft) yield return (x + 1, y);
+            if (y > 0 && !maze.grid[y][x].wallTop) yield return (x, y - 1);
+            if (y < maze.Height - 2 && !maze.grid[y + 1][x].wallTop) yield return (x, y + 1);
+        }
     }
 
     public class GameTests {

@@ -27,12 +27,7 @@ namespace MelmeVex.Tests {
             var queue = new Queue<(int x, int y)>(cameFrom.Keys);
             while (queue.Count > 0) {
                 var (x, y) = queue.Dequeue();
-                var open = new List<(int, int)>();
-                if (x > 0 && !maze.grid[y][x].wallLeft) open.Add((x - 1, y));
-                if (!maze.grid[y][x + 1].wallLeft) open.Add((x + 1, y));
-                if (y > 0 && !maze.grid[y][x].wallTop) open.Add((x, y - 1));
-                if (!maze.grid[y + 1][x].wallTop) open.Add((x, y + 1));
-                foreach (var next in open.Where(next => cameFrom.TryAdd(next, (x, y)))) queue.Enqueue(next);
+                foreach (var next in Game.Passages(maze, x, y).Where(next => cameFrom.TryAdd(next, (x, y)))) queue.Enqueue(next);
             }
             var path = new List<(int x, int y)> { (0, 0) };
             while (path[0] != (columns - 2, 0)) path.Insert(0, cameFrom[path[0]]);

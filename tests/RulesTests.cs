@@ -49,13 +49,8 @@ namespace MelmeVex.Tests {
             int passages = 0;
             while (queue.Count > 0) {
                 var (x, y) = queue.Dequeue();
-                var open = new List<(int, int)>();
-                if (x > 0 && !maze.grid[y][x].wallLeft) open.Add((x - 1, y));
-                if (x < 5 && !maze.grid[y][x + 1].wallLeft) open.Add((x + 1, y));
-                if (y > 0 && !maze.grid[y][x].wallTop) open.Add((x, y - 1));
-                if (y < 3 && !maze.grid[y + 1][x].wallTop) open.Add((x, y + 1));
-                passages += open.Count;
-                foreach (var next in open.Where(reached.Add)) queue.Enqueue(next);
+                passages += Game.Passages(maze, x, y).Count();
+                foreach (var next in Game.Passages(maze, x, y).Where(reached.Add)) queue.Enqueue(next);
             }
             Assert.Equal(24, reached.Count);
             Assert.Equal(23 * 2, passages);
