@@ -42,7 +42,7 @@ namespace System.Windows.Interop {
 
         /// <summary>Clicks the topmost enabled button of that name; false when there is none.</summary>
         public static bool Click(string name) {
-            var button = Enabled(Application.Current.RootVisual).OfType<Button>().LastOrDefault(b => b.Name == name);
+            var button = Tree(Application.Current.RootVisual, enabledOnly: true).OfType<Button>().LastOrDefault(b => b.Name == name);
             if (button != null) Dispatch(button.OnClick);
             return button != null;
         }
@@ -72,10 +72,10 @@ namespace System.Windows.Interop {
                 label == null ? "" : $" \"{label}\"", e is Control control && !control.IsEnabled ? " disabled" : "");
         }
 
-        static IEnumerable<UIElement> Tree(UIElement element) => element.VisualChildren.SelectMany(Tree).Prepend(element);
-
-        static IEnumerable<UIElement> Enabled(UIElement element) =>
-            element is Control control && !control.IsEnabled ? Enumerable.Empty<UIElement>() : element.VisualChildren.SelectMany(Enabled).Prepend(element);
+        /// <summary>The element and all below it, in drawing order; with enabledOnly, none in a disabled control.</summary>
+        static IEnumerable<UIElement> Tree(UIElement element, bool enabledOnly = false) =>
+            enabledOnly && element is Control control && !control.IsEnabled ? Enumerable.Empty<UIElement>()
+                : element.VisualChildren.SelectMany(child => Tree(child, enabledOnly)).Prepend(element);
 
         /// <summary>Runs a handler; an exception it lets escape goes to Application.UnhandledException, and
         /// stops the run unless that marks it handled.</summary>
