@@ -34,7 +34,8 @@ namespace MelmeVex {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void ButtonMenu_Click(object sender, RoutedEventArgs e) {
-            // Lets the player skip the remaining animation.
+            // Lets the player skip the remaining animation; stopping it keeps its end from navigating again.
+            this.levelStoryboard.Stop();
             ViewControl.CurrentView.Navigate(new TitlePage());
         }
     }

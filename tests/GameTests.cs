@@ -59,6 +59,9 @@ namespace MelmeVex.Tests {
             Assert.True(Plugin.Click("ButtonMenu"));
             Plugin.Wait(500);
             Assert.Equal(new[] { typeof(TitlePage) }, Game.Screen);
+            Plugin.Click("ButtonEasy");
+            Plugin.Wait(4000);
+            Assert.Equal(new[] { typeof(MazePage) }, Game.Screen);
         }
 
         [Theory]
