@@ -75,9 +75,9 @@ namespace MelmeVex {
                 e.Handled = true;
                 try {
                     string errorMsg = e.ExceptionObject.Message + e.ExceptionObject.StackTrace;
-                    // Double quotes and CRLF are replaced so the message cannot end or break the
-                    // JavaScript string literal passed to Eval.
-                    errorMsg = errorMsg.Replace('"', '\'').Replace("\r\n", "\\n");
+                    // Backslashes are escaped, and double quotes and line breaks replaced, so the
+                    // message cannot end or break the JavaScript string literal passed to Eval.
+                    errorMsg = errorMsg.Replace("\\", "\\\\").Replace('"', '\'').Replace("\r\n", "\\n").Replace("\n", "\\n");
 
                     // Reporting is best effort. A failing Eval is swallowed so the handler itself
                     // never throws.
