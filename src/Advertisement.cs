@@ -28,8 +28,6 @@ namespace MelmeVex {
 
             try {
 
-                HtmlDocument document = HtmlPage.Document;
-
                 // The plugin id is how IsAdOnPage finds the element again, so insertion is skipped
                 // without it.
                 if (string.IsNullOrEmpty(HtmlPage.Plugin.Id)) {
