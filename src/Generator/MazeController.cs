@@ -34,40 +34,35 @@ namespace MelmeVex.Generator
             {
                 foreach (Cell cell in columnList)
                 {
-                    bool topWall = cell.wallTop;
-                    bool leftWall = cell.wallLeft;
-
-                    lineList.Add(topWall);
-                    lineList.Add(leftWall);
+                    lineList.Add(cell.wallTop);
+                    lineList.Add(cell.wallLeft);
                 }
             }
 
             return lineList;
         }
 
-        public static Maze AddMazeBorder(Maze inputMaze)
+        public static Maze AddMazeBorder(Maze maze)
         {
-            Maze returnMaze = inputMaze;
-
-            for (int i = 0; i < returnMaze.Height; i++)
+            for (int i = 0; i < maze.Height; i++)
             {
                 // Closes the right edge: each row gains a cell whose left wall is the maze's right
                 // border.
-                Cell cell = new Cell(returnMaze.Width, i);
+                Cell cell = new Cell(maze.Width, i);
                 cell.wallLeft = true;
                 cell.wallBottom = false;
                 cell.wallRight = false;
                 cell.wallTop = false;
 
-                returnMaze.grid[i].Add(cell);
+                maze.grid[i].Add(cell);
             }
 
             List<Cell> targetRow = new List<Cell>();
 
             // An extra row whose top walls form the maze's bottom border.
-            for (int i = 0; i < returnMaze.Width; i++)
+            for (int i = 0; i < maze.Width; i++)
             {
-                Cell cell = new Cell(i, returnMaze.Height);
+                Cell cell = new Cell(i, maze.Height);
                 cell.wallLeft = false;
                 cell.wallBottom = false;
                 cell.wallRight = false;
@@ -76,11 +71,11 @@ namespace MelmeVex.Generator
                 targetRow.Add(cell);                
             }
 
-            returnMaze.Height++;
-            returnMaze.Width++;
+            maze.Height++;
+            maze.Width++;
             
             // The corner cell closes the new last row, at the last column and row of the grown maze.
-            targetRow.Add(new Cell(returnMaze.Width - 1, returnMaze.Height - 1) 
+            targetRow.Add(new Cell(maze.Width - 1, maze.Height - 1) 
             { 
                 wallBottom = false, 
                 wallLeft = false, 
@@ -88,19 +83,18 @@ namespace MelmeVex.Generator
                 wallRight = false 
             });
 
-            returnMaze.grid.Add(targetRow);
+            maze.grid.Add(targetRow);
 
-            return returnMaze;
+            return maze;
         }
 
-        public static Maze RecursiveBacktrackGenerator(Maze StartingMaze)
+        public static Maze RecursiveBacktrackGenerator(Maze maze)
         {
-            Maze maze = StartingMaze;
             List<Cell> cellStack = new List<Cell>();
 
             // The loop stops once every cell has been visited, not when the stack is empty. It
             // needs at least one cell, or the grid lookup below fails.
-            int cellCount = StartingMaze.Width * StartingMaze.Height;
+            int cellCount = maze.Width * maze.Height;
 
             // Carving starts in the top row, a fifth of the way across.
             maze.StartingX = Convert.ToInt32(Math.Floor((double)maze.Width / 5));
@@ -223,9 +217,7 @@ namespace MelmeVex.Generator
                 throw new ArgumentException("cells");
             }
 
-            int random = MazeController.random.Next(0, cells.Count);
-
-            return cells[random];
+            return cells[random.Next(0, cells.Count)];
         }
     }
 
