@@ -58,10 +58,9 @@ namespace MelmeVex
             InTransition = false;
         }
 
-        public void Navigate(UserControl page)
+        public void Navigate(UserControl newPage)
         {
             InTransition = true;
-            UserControl newPage = page;
             this.RootCanvas.Children.Add(newPage);
 
             bool shouldAnimate = false;
