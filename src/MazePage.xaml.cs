@@ -198,13 +198,13 @@ namespace MelmeVex
                 this.setPlayerPosition(newXPos, yPosition);
                 // inCollisionArea is a cheap test that the ball has left the open middle of its
                 // cell; only then are nearby wall rectangles checked.
-                bool verticalCollision = inCollisionArea(newXPos, newYPos);
+                bool nearWall = inCollisionArea(newXPos, newYPos);
 
-                bool horzontalCollision = false;
+                bool horizontalCollision = false;
 
                 List<Rectangle> closestObstacles = new List<Rectangle>();
 
-                if (verticalCollision)
+                if (nearWall)
                 {
                     // Only walls within one player width plus one cell are checked, to keep each
                     // tick from testing every line in the maze.
@@ -212,32 +212,32 @@ namespace MelmeVex
                 }
 
                 int closestCount = closestObstacles.Count;
-                for (int i = 0; i < closestCount && !horzontalCollision && verticalCollision; i++)
+                for (int i = 0; i < closestCount && !horizontalCollision && nearWall; i++)
                 {
                     Rectangle r = closestObstacles[i];
-                    horzontalCollision = Collision.CheckCollision(r, player);
+                    horizontalCollision = Collision.CheckCollision(r, player);
                 }
 
 
 
                 this.setPlayerPosition(xPosition, newYPos);
 
-                bool verticalCollision2 = false;
+                bool verticalCollision = false;
 
-                for (int i = 0; i < closestCount && !verticalCollision2 && verticalCollision; i++)
+                for (int i = 0; i < closestCount && !verticalCollision && nearWall; i++)
                 {
                     Rectangle r = closestObstacles[i];
-                    verticalCollision2 = Collision.CheckCollision(r, player);
+                    verticalCollision = Collision.CheckCollision(r, player);
                 }
 
 
 
-                if (!horzontalCollision)
+                if (!horizontalCollision)
                 {
                     xPosition = newXPos;
                 }
 
-                if (!verticalCollision2)
+                if (!verticalCollision)
                 {
                     yPosition = newYPos;
                 }
@@ -308,8 +308,8 @@ namespace MelmeVex
         {
             // Scrolls so the player sits mid-screen, then clamps so no space shows past the
             // left/top or the right/bottom edge of the maze.
-            double left = (ViewControl.screenWidth / 2.0) - Convert.ToDouble(xPosition);
-            double top = (ViewControl.screenHeight / 2.0) - Convert.ToDouble(yPosition);
+            double left = (ViewControl.screenWidth / 2.0) - xPosition;
+            double top = (ViewControl.screenHeight / 2.0) - yPosition;
 
             if (left > 0) left = 0;
             if (this.Width <= ViewControl.screenWidth) left = 0;            
@@ -341,8 +341,8 @@ namespace MelmeVex
 
             // Unlike centerPlayer, this adds borderOffset after snapping to a cell rather than
             // taking it away first.
-            int gridXCenter = (Convert.ToInt32(Math.Floor(playerXCenter / (double)cellWidth)) * cellWidth) + (cellWidth / 2) + borderOffset;
-            int gridYCenter = (Convert.ToInt32(Math.Floor(playerYCenter / (double)cellWidth)) * cellWidth) + (cellWidth / 2) + borderOffset;
+            int gridXCenter = (Convert.ToInt32(Math.Floor(playerXCenter / cellWidth)) * cellWidth) + (cellWidth / 2) + borderOffset;
+            int gridYCenter = (Convert.ToInt32(Math.Floor(playerYCenter / cellWidth)) * cellWidth) + (cellWidth / 2) + borderOffset;
 
             // True when the ball's centre is closer than 2 px plus the gap between ball and cell
             // edge to any wall line. With a 30 px cell and a 15 px ball, the limit is 5.5 px.
